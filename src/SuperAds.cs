@@ -100,9 +100,9 @@ public class SuperAds : MonoBehaviour {
             };
             bannerLoad();
         }
-        if (!isEmpty(superData.ads.admob_banner2))
+        if (!isEmpty(superData.ads.admob_reward))
         {
-            // The reward ad unit id is read from admob_banner2 when each load is requested.
+            // The reward ad unit id is read from admob_reward when each load is requested.
             rewardVideo = RewardBasedVideoAd.Instance;
             rewardVideo.OnAdClosed += (sender, e) =>
             {
@@ -134,13 +134,13 @@ public class SuperAds : MonoBehaviour {
     {
         if (!isLoaded)
             return;
-        if (isEmpty(superData.ads.admob_banner2))
+        if (isEmpty(superData.ads.admob_reward))
             return;
         // This avoids a second request while an ad is already waiting.
         if (rewardVideo.IsLoaded())
             return;
         AdRequest request = new AdRequest.Builder().Build();
-        rewardVideo.LoadAd(request, superData.ads.admob_banner2);
+        rewardVideo.LoadAd(request, superData.ads.admob_reward);
     }
 
     public bool rewardIsReady()
