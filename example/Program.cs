@@ -58,7 +58,6 @@ void Show()
     Console.WriteLine($"timeScale {Time.timeScale}, song playing {song.isPlaying} at {song.time:F1} s, SONG_NAME {name} unlocked {PlayerPrefs.GetInt(name) == 1}");
 }
 
-// The scene, laid out as in the editor.
 public static class Scene
 {
     public static void Build(string configUrl, string appId)

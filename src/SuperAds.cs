@@ -38,6 +38,7 @@ public class SuperAds : MonoBehaviour {
     BannerView bannerView;
     InterstitialAd interstitial;
     RewardBasedVideoAd rewardVideo;
+    EventHandler<Reward> rewardHandler;
 
     public string url = "http://ads-config.example/v3/json/";
 
@@ -98,7 +99,8 @@ public class SuperAds : MonoBehaviour {
                 if(useBanner)
                     bannerView.Show();
             };
-            bannerLoad();
+            if (useBanner)
+                bannerLoad();
         }
         if (!isEmpty(superData.ads.admob_reward))
         {
@@ -147,7 +149,7 @@ public class SuperAds : MonoBehaviour {
     {
         if (!isLoaded)
             return false;
-        return rewardVideo.IsLoaded();
+        return rewardVideo != null && rewardVideo.IsLoaded();
     }
 
     public void rewardShow(EventHandler<Reward> handler)
@@ -155,6 +157,8 @@ public class SuperAds : MonoBehaviour {
         if (!isLoaded)
             return;
         if (rewardVideo == null) return;
+        rewardVideo.OnAdRewarded -= rewardHandler;
+        rewardHandler = handler;
         rewardVideo.OnAdRewarded += handler;
         if (rewardVideo.IsLoaded())
         {
@@ -184,11 +188,11 @@ public class SuperAds : MonoBehaviour {
 
     public void bannerHide()
     {
+        useBanner = false;
         if (!isLoaded)
             return;
         if (bannerView == null) return;
         bannerView.Hide();
-        useBanner = false;
     }
 
     bool isEmpty(string str)

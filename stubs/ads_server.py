@@ -13,7 +13,7 @@ class Handler(BaseHTTPRequestHandler):
         config = CONFIGS.get(form.get("id", [""])[0])
         self.send_response(200 if config else 404)
         self.end_headers()
-        self.wfile.write(json.dumps(config or {"error": "unknown id"}).encode())
+        self.wfile.write(json.dumps(config).encode())
 
 
 server = HTTPServer(("127.0.0.1", int(sys.argv[1])), Handler)

@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -98,7 +97,7 @@ public class JobTests
     public void ConfigIsAskedOnceAndAdsWaitForIt()
     {
         ads.interstitialShow();
-        Assert.Equal(("False", "banner1 shown", "interstitial1 shown"), (beforeAnswer, onAnswer, Shown()));
+        Assert.Equal(("False", "", "interstitial1 shown"), (beforeAnswer, onAnswer, Shown()));
         var first = (ads, timer);
         // The copy's url is none, so a request from it would throw.
         var copies = new MonoBehaviour[] { Engine.Create<SuperAds>("SuperAds", a => a.url = null), Engine.Create<SuperAdsTimer>("SuperAdsTimer") };
@@ -132,14 +131,15 @@ public class JobTests
     [Fact]
     public void RewardedVideoRewardsAfterShowAndLoadsWhenNoneIsReady()
     {
-        Reward reward = null;
-        ads.rewardShow((sender, r) => reward = r);
-        Assert.Equal(("reward1 shown", null, false), (Shown(), reward, ads.rewardIsReady()));
+        var rewards = 0;
+        ads.rewardShow((sender, r) => rewards++);
+        Assert.Equal(("reward1 shown", 0, false), (Shown(), rewards, ads.rewardIsReady()));
         Frames();
-        Assert.Equal((true, true), (reward != null, ads.rewardIsReady()));
+        Assert.Equal((1, true), (rewards, ads.rewardIsReady()));
         ads.rewardShow((sender, r) => { });
         ads.rewardShow((sender, r) => { });
-        Assert.Equal(("reward1 shown", true), (Shown(), ads.rewardIsReady()));
+        Frames();
+        Assert.Equal(("reward1 shown", 1, true), (Shown(), rewards, ads.rewardIsReady()));
     }
 
     [Fact]
