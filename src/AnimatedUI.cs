@@ -32,8 +32,7 @@ public class AnimatedUI : MonoBehaviour
             perc = Mathf.Clamp01(time / effectTime);
             // Unclamped, so curve values outside 0 to 1 overshoot; with effectTime 2, one real
             // second gives perc 0.5.
-            Vector3 tmpPos = Vector3.LerpUnclamped(startPos, endPos, startCur.Evaluate(perc));
-            transform.localPosition = tmpPos;
+            transform.localPosition = Vector3.LerpUnclamped(startPos, endPos, startCur.Evaluate(perc));
             yield return null;
         } while (perc < 1);
 
