@@ -1,5 +1,4 @@
 using UnityEngine;
-using GoogleMobileAds.Api;
 using System;
 using UnityEngine.UI;
 
@@ -14,7 +13,7 @@ public class buttonReward : MonoBehaviour {
     {
         // Disabling the button stops repeated taps, and nothing here enables it again.
         gameObject.GetComponent<Button>().enabled = false;
-        SuperAds.Instance.rewardShow(new EventHandler<Reward>(this.onRewarded));
+        SuperAds.Instance.rewardShow(onRewarded);
     }
 
     void onRewarded(object sender, EventArgs e)
