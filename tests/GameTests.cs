@@ -3,15 +3,15 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The engine's state is global: all jobs are tested here, one at a time, in one scene.
-public class JobTests
+// The engine's state is global: every script is tested here, one at a time, in one scene.
+public class GameTests
 {
     static readonly StringWriter output = new();
     static string beforeAnswer, onAnswer;
     SuperAds ads => SuperAds.Instance;
     SuperAdsTimer timer => SuperAdsTimer.Instance;
 
-    public JobTests()
+    public GameTests()
     {
         Console.SetOut(output);
         if (ads == null)
